@@ -15,9 +15,8 @@ public class Traveller {
         System.Random r = new System.Random();
         currentPlayerPosition = new Vec2Int(r.Next()%Map.Instance.MSIZEX, r.Next()%Map.Instance.MSIZEY);
 
-        // Rerolls only while the spot is both closer than 5 steps (Manhattan) to the exit and
-        // non-empty; either condition alone ends the loop.
-        while (Mathf.Abs(currentPlayerPosition.x - Map.Instance.exitPosition.x) + Mathf.Abs(currentPlayerPosition.y - Map.Instance.exitPosition.y) < 5 &&
+        // Rerolls while the spot is closer than 5 steps (Manhattan) to the exit or not empty.
+        while (Mathf.Abs(currentPlayerPosition.x - Map.Instance.exitPosition.x) + Mathf.Abs(currentPlayerPosition.y - Map.Instance.exitPosition.y) < 5 ||
                Map.Instance.getFieldOfMap(currentPlayerPosition.x, currentPlayerPosition.y).fieldType != Field.FieldType.Empty) {
             currentPlayerPosition = new Vec2Int(r.Next()%Map.Instance.MSIZEX, r.Next()%Map.Instance.MSIZEY);
         }
@@ -110,7 +109,7 @@ public class Traveller {
     }
 
     public void Die() {
-
+        Alive = false;
     }
 
 }
