@@ -254,6 +254,10 @@ public class Map : Singleton<Map> {
     /// </summary>
     public ArrayList Solve(int xSource, int ySource, int xDest, int yDest) {
 
+        if (maze_data == null) {
+            return null;
+        }
+
         int[,] dist_val = new int[MSIZEX, MSIZEY]; //mark number of tries(bfs)
         bool found = false;
         var startCellPosition = new cCellPosition(xSource, ySource);
@@ -269,9 +273,6 @@ public class Map : Singleton<Map> {
 
         dist_val[xSource, ySource] = dist; //start is first in stack..
 
-        if (maze_data == null) {
-            return null;
-        }
         // A zero-length trip returns a list holding only the start.
         if (xSource == xDest && ySource == yDest) {
             return cell_list;
