@@ -61,7 +61,6 @@ namespace UnityEngine {
         // Objects here have no parents, so the local position is the position.
         public Vector3 localPosition {
             get { return position; }
-            set { position = value; }
         }
     }
 
