@@ -194,7 +194,7 @@ public class Map : Singleton<Map> {
 
                 if (base_cell(cell) != base_cell(next_cell)) {
                     merge(cell, next_cell);
-                    maze_data[s.x, s.y] |= 1;
+                    maze_data[s.x, s.y] |= (int) Direction.N;
                     s_stack.Push(new cMazeState(s));
                     s.y--;
                     s.dir = 0;
