@@ -260,9 +260,8 @@ public class Map : Singleton<Map> {
 
         int[,] dist_val = new int[MSIZEX, MSIZEY]; //mark number of tries(bfs)
         bool found = false;
-        var startCellPosition = new cCellPosition(xSource, ySource);
         ArrayList cell_list = new ArrayList();
-        cell_list.Add(startCellPosition);
+        cell_list.Add(new cCellPosition(xSource, ySource));
 
         int dist = 0;
 
