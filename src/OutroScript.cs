@@ -11,8 +11,6 @@ public class OutroScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         state = 0;
-        UILabel subtitlesLabel = subtitles.GetComponent < UILabel >();
-        
 	}
 	
 	// Update is called once per frame
