@@ -28,7 +28,7 @@ public class Traveller {
     /// Returns the neighbouring cell in an absolute direction without bounds checks; possibleToMove
     /// rejects out-of-range results.
     /// </summary>
-    public Vec2Int GetSubjectiveMoveNextPosition(ObjectiveDirection direction) {
+    public Vec2Int GetMoveNextPosition(ObjectiveDirection direction) {
         var newPosition = new Vec2Int(currentPlayerPosition.x, currentPlayerPosition.y);
         switch (direction) {
             case ObjectiveDirection.N:
@@ -94,12 +94,12 @@ public class Traveller {
     }
 
     public bool IsMovePossible(ObjectiveDirection direction) {
-        var newPosition = GetSubjectiveMoveNextPosition(direction);
+        var newPosition = GetMoveNextPosition(direction);
         return Map.Instance.possibleToMove(currentPlayerPosition.x, currentPlayerPosition.y, newPosition.x, newPosition.y);
     }
 
     public void Move(ObjectiveDirection direction) {
-        currentPlayerPosition = GetSubjectiveMoveNextPosition(direction);
+        currentPlayerPosition = GetMoveNextPosition(direction);
         HandleArrival();
     }
 
